@@ -88,7 +88,7 @@ namespace UnityEngine
                     body.transform.position.y += up < down ? up : -down;
                     body.velocity.y = 0;
                 }
-                foreach (var trigger in colliders.Where(c => c.isTrigger && c.Overlaps(box)).ToList())
+                foreach (var trigger in colliders.Where(c => c.isTrigger && c != box && c.Overlaps(box)).ToList())
                 {
                     if (!_touching.Add((box, trigger)))
                         continue;
