@@ -96,7 +96,7 @@ public class FireController : MonoBehaviour
             backGroundPointLight.intensity = 4f;
             _lightOn = true;
             _animator.SetBool("hasMatch", true);
-            rig.weight = 0;
+            rig.weight = 1;
             match.SetActive(true);
 
             // Every lighting restarts the full deathTime countdown.

@@ -48,7 +48,7 @@ public class PlayerJump : MonoBehaviour
 
     private void Jump()
     {
-        Vector2 velocity = _rigidbody.velocity;
+        Vector3 velocity = _rigidbody.velocity;
         velocity.y = jumpSpeed;
         _rigidbody.velocity = velocity;
         _animator.SetTrigger("jump");
