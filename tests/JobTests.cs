@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The jobs of shared/jobs.md on the example's level; the stand-in's state is static, so one class runs
+// The jobs on the example's level; the stand-in's state is static, so one class runs
 // them one at a time, each on a fresh level.
 public class JobTests
 {
@@ -34,7 +34,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_WalkMovesAndTurnsAlongZWhileFree()
+    public void WalkMovesAndTurnsAlongZWhileFree()
     {
         Run(10, KeyCode.D);
         Assert.True(_player.position.z > 0.5f && _player.forward.z > 0.99f && Animated("Player", "isMoving"));
@@ -50,7 +50,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_JumpRisesFromTheGroundOnlyAndHeldSpaceClimbsHigher()
+    public void JumpRisesFromTheGroundOnlyAndHeldSpaceClimbsHigher()
     {
         var body = _player.GetComponent<Rigidbody>();
         Run(1, KeyCode.Space);
@@ -71,7 +71,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_DeepDropKillsButAJumpLandingBackDoesNot()
+    public void DeepDropKillsButAJumpLandingBackDoesNot()
     {
         Run(60, KeyCode.Space);
         Assert.True(_controller.isGrounded && _controller.life == 1 && Scene == Level.SceneName);
@@ -82,7 +82,7 @@ public class JobTests
     [Theory]
     [InlineData(5f, 20)]
     [InlineData(11f, 60)]
-    public void J4_TrapAndVoidKillTheLastLife(float z, int frames)
+    public void TrapAndVoidKillTheLastLife(float z, int frames)
     {
         _player.position = new Vector3(0, 0, z);
         Run(frames, KeyCode.D);
@@ -90,7 +90,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_J6_CheeseAddsALifeThenTheTrapRespawnsTheMouse()
+    public void CheeseAddsALifeThenTheTrapRespawnsTheMouse()
     {
         var lives = Level.Find("Lives").transform;
         Run(30, KeyCode.D);
@@ -101,7 +101,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_MatchLightsFillsTheTimerAndGoesOut()
+    public void MatchLightsFillsTheTimerAndGoesOut()
     {
         var lights = new[] { "Player light", "Background light", "Background point light" };
         var light = Array.ConvertAll(lights, name => Level.Find(name).GetComponent<Light>());
@@ -121,7 +121,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_BurntOutMatchSendsTheCatToEatTheMouse()
+    public void BurntOutMatchSendsTheCatToEatTheMouse()
     {
         var cat = Level.Find("Cat").transform;
         Run(1, KeyCode.E);
@@ -136,7 +136,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_J6_WithASecondLifeTheCatGoesBackOnPatrol()
+    public void WithASecondLifeTheCatGoesBackOnPatrol()
     {
         var cat = Level.Find("Cat").transform;
         Run(30, KeyCode.D);
@@ -149,7 +149,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_CatTurnsAtAPivotAndPatrolsAtCameraHeight()
+    public void CatTurnsAtAPivotAndPatrolsAtCameraHeight()
     {
         var cat = Level.Find("Cat").transform;
         var camera = Level.Find("Main Camera").transform;
@@ -164,7 +164,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_CameraClosesPartOfTheGapAndLooksAtThePlayer()
+    public void CameraClosesPartOfTheGapAndLooksAtThePlayer()
     {
         var camera = Level.Find("Main Camera").transform;
         Run(20, KeyCode.D);
@@ -177,7 +177,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_DoorLoadsItsSceneForThePlayerOnly()
+    public void DoorLoadsItsSceneForThePlayerOnly()
     {
         var crate = new GameObject("Crate");
         crate.transform.position = new Vector3(1, 3, 18);
@@ -191,7 +191,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_CursorSitsWhereTheMousePoints()
+    public void CursorSitsWhereTheMousePoints()
     {
         var camera = Level.Find("Main Camera").transform;
         var cursor = Level.Find("Cursor").transform;
@@ -203,7 +203,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_MenuTogglesQuitsAndLoadsScenes()
+    public void MenuTogglesQuitsAndLoadsScenes()
     {
         var menu = Level.Find("Menu").GetComponent<UIController>();
         var pauseMenu = Level.Find("PauseMenu");
