@@ -30,7 +30,6 @@ public class CatController : MonoBehaviour
         transform.rotation = Quaternion.Euler(0, 180, 0);
         _animator.SetBool("isWalking", true);
         _shouldEatPlayer = false;
-        _shouldEatPlayer = false;
     }
 
     private void Update()
@@ -78,7 +77,7 @@ public class CatController : MonoBehaviour
         var playerPosition = _player.transform.position;
         // The cat starts at the player, raised by pivotsHeightOffset, before the jump moves it
         // onto them.
-        playerPosition.y += +pivotsHeightOffset;
+        playerPosition.y += pivotsHeightOffset;
         transform.position = playerPosition;
         
         _animator.SetTrigger("jump");
