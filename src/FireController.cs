@@ -31,7 +31,7 @@ public class FireController : MonoBehaviour
     private float _startDieByCatTime;
     private float _dieByCatTime;
 
-    //riggging
+    //rigging
     private Rig rig;
     
     private void Start()
